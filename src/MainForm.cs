@@ -273,7 +273,7 @@ namespace Updater
 					GC.Collect();
 				}
 			} else {
-				foreach (int opt_pack in clb_optional.CheckedIndices) {
+				foreach (int opt_pack in new ArrayList(clb_optional.CheckedIndices)) {
 					clb_optional.SetItemChecked(opt_pack, false);
 				}
 				lbl_state.Text = "Completed!";

@@ -158,5 +158,64 @@ namespace Updater.Tests
 			Assert.AreEqual("Error: Download failed!", Find("lbl_state").Text);
 			Assert.AreEqual("Check", Find("btn_check").Text);
 		}
+		
+		[Test]
+		public void UpdateFetchesUpdatesAndTickedPackAndWritesTheVersion()
+		{
+			File.WriteAllText("old.dat", "old");
+			File.WriteAllText("../outside.dat", "outside");
+			Open("[net]\r\nversion=100\r\n");
+			ClickAndWait();
+			Optional().SetItemChecked(0, true);
+			ClickAndWait();
+			Assert.AreEqual("Completed!", Find("lbl_state").Text);
+			Assert.AreEqual("Check", Find("btn_check").Text);
+			Assert.AreEqual(0, Optional().CheckedIndices.Count);
+			Assert.AreEqual("forest valley map\n", File.ReadAllText("maps/forest valley.map"));
+			Assert.AreEqual("game data 1.0.2\n", File.ReadAllText("bin/game.dat"));
+			Assert.AreEqual("theme\n", File.ReadAllText("music/theme.ogg"));
+			Assert.IsFalse(File.Exists("maps/start.map") || File.Exists("textures/hd.pak") || File.Exists("old.dat"));
+			Assert.AreEqual("[net]\r\nversion=102\r\n", File.ReadAllText("settings.ini"));
+			// IsInsideBase: 'DEL ../outside.dat' and '../escape.dat' in the lists touch nothing outside the game's folder.
+			Assert.AreEqual("outside", File.ReadAllText("../outside.dat"));
+			Assert.IsFalse(File.Exists("../escape.dat"));
+		}
+		
+		[Test]
+		public void UpdateAddsAMissingVersionLine()
+		{
+			Open("[net]\r\nname=player\r\n");
+			ClickAndWait();
+			Assert.AreEqual("Update 1.0.0", ((ListBox)Find("lb_updates")).Items[0]);
+			ClickAndWait();
+			Assert.AreEqual("Completed!", Find("lbl_state").Text);
+			Assert.IsTrue(File.Exists("maps/start.map"));
+			Assert.AreEqual("[net]\r\nversion=102\r\nname=player\r\n", File.ReadAllText("settings.ini"));
+		}
+		
+		[Test]
+		public void TickingPacksTurnsTheButtonToUpdateAndBack()
+		{
+			Open("[net]\r\nversion=102\r\n");
+			ClickAndWait();
+			Optional().SetItemChecked(0, true);
+			Optional().SetItemChecked(1, true);
+			Assert.AreEqual("Update", Find("btn_check").Text);
+			Optional().SetItemChecked(0, false);
+			Assert.AreEqual("Update", Find("btn_check").Text);
+			Optional().SetItemChecked(1, false);
+			Assert.AreEqual("Check", Find("btn_check").Text);
+		}
+		
+		[Test]
+		public void QuitDeletesTheListsAndClosesTheWindow()
+		{
+			Open("[net]\r\nversion=100\r\n");
+			foreach (string f in new string[] { "v.txt", "c.txt", "o.txt" })
+				File.WriteAllText(f, "left over");
+			((Button)Find("btn_quit")).PerformClick();
+			Assert.IsFalse(File.Exists("v.txt") || File.Exists("c.txt") || File.Exists("o.txt"));
+			Assert.IsTrue(form.IsDisposed);
+		}
 	}
 }
