@@ -243,7 +243,10 @@ namespace Updater
 				NextFile(this, null);
 				
 				} else {
+					lbl_state.Text = "Completed!";
 					btn_check.Text = "Check";
+					lb_updates.Items.Clear();
+					UpdateIni();
 					FilesToDL = null;
 					FileNames = null;
 					GC.Collect();
@@ -261,6 +264,14 @@ namespace Updater
 		
 		void NextFile(object sender, AsyncCompletedEventArgs e)
 		{
+			if (e != null && e.Error != null) {
+				lbl_state.Text = "Error: Download failed!";
+				btn_check.Enabled = true;
+				FilesToDL = null;
+				FileNames = null;
+				GC.Collect();
+				return;
+			}
 			if (cfile < FilesToDL.Count - 1) {
 				cfile++;
 				string url = (string)FilesToDL[cfile];
@@ -268,6 +279,7 @@ namespace Updater
 				
 				string ext = Path.GetExtension(fileName);
 				if (!Download(url, fileName, new DownloadProgressChangedEventHandler(UpdateBar), new AsyncCompletedEventHandler(NextFile))) {
+					btn_check.Enabled = true;
 					FilesToDL = null;
 					FileNames = null;
 					GC.Collect();
@@ -337,7 +349,8 @@ namespace Updater
 				btn_check.Text = "Update";
 			} else {
 				string str = btn_check.Text;
-				btn_check.Text = "Check";
+				if (lb_updates.Items.Count == 0)
+					btn_check.Text = "Check";
 				foreach (int check in clb_optional.CheckedIndices) {
 					if (check == e.Index)
 						continue;

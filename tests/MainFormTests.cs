@@ -182,6 +182,23 @@ namespace Updater.Tests
 		}
 		
 		[Test]
+		public void UpdateWithoutAServerReportsAFailedDownloadAndCanBeRetried()
+		{
+			Open("[net]\r\nversion=100\r\n");
+			ClickAndWait();
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", FreePort());
+			ClickAndWait();
+			Assert.AreEqual("Error: Download failed!", Find("lbl_state").Text);
+			Assert.AreEqual("Update", Find("btn_check").Text);
+			Assert.AreEqual("[net]\r\nversion=100\r\n", File.ReadAllText("settings.ini"));
+			WebRequest.DefaultWebProxy = proxy;
+			ClickAndWait();
+			Assert.AreEqual("Completed!", Find("lbl_state").Text);
+			Assert.AreEqual("game data 1.0.2\n", File.ReadAllText("bin/game.dat"));
+		}
+		
+		[Test]
 		public void UpdateAddsAMissingVersionLine()
 		{
 			Open("[net]\r\nname=player\r\n");
