@@ -277,7 +277,6 @@ namespace Updater
 				string url = (string)FilesToDL[cfile];
 				string fileName = (string)FileNames[cfile];
 				
-				string ext = Path.GetExtension(fileName);
 				if (!Download(url, fileName, new DownloadProgressChangedEventHandler(UpdateBar), new AsyncCompletedEventHandler(NextFile))) {
 					btn_check.Enabled = true;
 					FilesToDL = null;
