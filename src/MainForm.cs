@@ -77,8 +77,8 @@ namespace Updater
 			try {
 				WebClient client = new WebClient();
 				client.DownloadFileAsync(new Uri(url), f);
-				client.DownloadFileCompleted += new AsyncCompletedEventHandler(ce);
-				client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(pe);
+				client.DownloadFileCompleted += ce;
+				client.DownloadProgressChanged += pe;
 				return true;
 			} catch {
 				lbl_state.Text = "Error: Connection error!";
@@ -92,8 +92,8 @@ namespace Updater
 			try {
 				WebClient client = new WebClient();
 				client.DownloadStringAsync(new Uri(url));
-				client.DownloadStringCompleted += new DownloadStringCompletedEventHandler(ce);
-				client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(pe);
+				client.DownloadStringCompleted += ce;
+				client.DownloadProgressChanged += pe;
 				return true;
 			} catch {
 				lbl_state.Text = "Error: Connection error!";
