@@ -240,17 +240,9 @@ namespace Updater
 				
 				btn_check.Enabled = false;
 				lbl_state.Text = "Downloading update...";
-				NextFile(this, null);
 				
-				} else {
-					lbl_state.Text = "Completed!";
-					btn_check.Text = "Check";
-					lb_updates.Items.Clear();
-					UpdateIni();
-					FilesToDL = null;
-					FileNames = null;
-					GC.Collect();
 				}
+				NextFile(this, null);
 			}
 		}
 		
