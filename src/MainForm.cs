@@ -254,14 +254,19 @@ namespace Updater
 			Close();
 		}
 		
+		void DownloadFailed()
+		{
+			lbl_state.Text = "Error: Download failed!";
+			btn_check.Enabled = true;
+			FilesToDL = null;
+			FileNames = null;
+			GC.Collect();
+		}
+		
 		void NextFile(object sender, AsyncCompletedEventArgs e)
 		{
 			if (e != null && e.Error != null) {
-				lbl_state.Text = "Error: Download failed!";
-				btn_check.Enabled = true;
-				FilesToDL = null;
-				FileNames = null;
-				GC.Collect();
+				DownloadFailed();
 				return;
 			}
 			if (cfile < FilesToDL.Count - 1) {
@@ -301,11 +306,7 @@ namespace Updater
 					sw.Write(output);
 					sw.Close();
 				} catch {
-					lbl_state.Text = "Error: Download failed!";
-					btn_check.Enabled = true;
-					FilesToDL = null;
-					FileNames = null;
-					GC.Collect();
+					DownloadFailed();
 					return;
 				}
 			}
